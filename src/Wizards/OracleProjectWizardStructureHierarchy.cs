@@ -7,7 +7,6 @@ using Devart.DbForge;
 using Devart.DbForge.ComponentModel;
 using Devart.DbForge.DbObjects;
 using Devart.DbForge.Edit;
-using Devart.DbForge.Object;
 
 namespace Devart.DbForge.Wizards
 {

@@ -5,7 +5,6 @@ using Devart.Shell;
 using Devart.Shell.Common;
 using Devart.DbForge;
 using Devart.DbForge.Oracle;
-using Devart.DbForge.Oracle.PropertyPages;
 using Devart.DbForge.DeclarationRepository;
 using Devart.DbForge.Data;
 

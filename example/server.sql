@@ -1,0 +1,44 @@
+CREATE TABLE hr.employees (id NUMBER PRIMARY KEY, name VARCHAR2(100), salary NUMBER);
+
+CREATE OR REPLACE VIEW hr.emp_names AS SELECT id, name FROM hr.employees;
+
+CREATE OR REPLACE PACKAGE hr.payroll AS
+  PROCEDURE raise_salary(p_id NUMBER, p_pct NUMBER);
+  FUNCTION total RETURN NUMBER;
+END payroll;
+/
+CREATE OR REPLACE PACKAGE BODY hr.payroll AS
+  PROCEDURE raise_salary(p_id NUMBER, p_pct NUMBER) IS
+  BEGIN
+    UPDATE hr.employees SET salary = salary * (1 + p_pct / 100) WHERE id = p_id;
+  END;
+  FUNCTION total RETURN NUMBER IS
+    v NUMBER;
+  BEGIN
+    SELECT SUM(salary) INTO v FROM hr.employees;
+    RETURN v;
+  END;
+END payroll;
+/
+CREATE OR REPLACE PROCEDURE hr.fire(p_id NUMBER) IS
+BEGIN
+  DELETE FROM hr.employees WHERE id = p_id;
+END;
+/
+CREATE OR REPLACE TYPE hr.address AS OBJECT (street VARCHAR2(100), MEMBER FUNCTION label RETURN VARCHAR2);
+/
+CREATE OR REPLACE TYPE BODY hr.address AS
+  MEMBER FUNCTION label RETURN VARCHAR2 IS BEGIN RETURN street; END;
+END;
+/
+CREATE OR REPLACE TYPE hr.phones AS VARRAY(3) OF VARCHAR2(20);
+/
+CREATE TABLE scott.dept (deptno NUMBER PRIMARY KEY, dname VARCHAR2(30));
+
+CREATE OR REPLACE FUNCTION scott.dept_count RETURN NUMBER IS
+  v NUMBER;
+BEGIN
+  SELECT COUNT(*) INTO v FROM scott.dept;
+  RETURN v;
+END;
+/
