@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using Devart.DbForge;
+using Devart.DbForge.DbObjects;
 using Devart.DbForge.Oracle;
 using Devart.DbForge.Projects;
 using Devart.DbForge.Projects.Oracle;
@@ -25,12 +28,59 @@ namespace Tests
 			return started;
 		}
 
+		const string Script = "CREATE OR REPLACE PACKAGE hr.pay AS\n  PROCEDURE raise;\nEND;\n/\nCREATE OR REPLACE PACKAGE BODY hr.pay AS\n  PROCEDURE raise IS BEGIN NULL; END;\nEND;\n/\n"
+			+ "CREATE TYPE hr.address AS OBJECT (street VARCHAR2(10));\n/\nCREATE TYPE BODY hr.address AS\nEND;\n/\nCREATE TABLE scott.dept (id NUMBER);\n";
+
+		static string NewFolder()
+		{
+			return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+		}
+
+		static DataConnection Connect(string script, string schema)
+		{
+			string path = Path.Combine(NewFolder(), "server.sql");
+			File.WriteAllText(path, script);
+			return new DataConnection(new OracleConnectionSupport(new OracleServer(path, schema), schema));
+		}
+
+		static ProjectWizard RunWizard(DataConnection connection, string importSchema)
+		{
+			ProjectWizard wizard = (ProjectWizard)container.ResolveNamed<IWizard>("ProjectWizard");
+			wizard.ImportConnection = connection;
+			wizard.ImportDatabase = importSchema;
+			wizard.Finish(Path.Combine(NewFolder(), "p.orap"));
+			return wizard;
+		}
+
 		[Fact]
 		public void RegisterGivesTheWizardByNameAndTheProjectType()
 		{
 			Assert.IsType<OracleProjectWizard>(container.ResolveNamed<IWizard>("ProjectWizard"));
 			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".orap");
 			Assert.IsType<OracleProjectHierarchy>(container.Resolve<IProject>(path, true));
+		}
+	
+		[Fact]
+		public void WizardImportsTheOwnSchemaIntoTypeFolders()
+		{
+			ProjectWizard wizard = RunWizard(Connect(Script, "hr"), "");
+			string folder = Path.GetDirectoryName(wizard.Project.ProjectPath);
+			string types = Path.Combine(folder, "User Types", "Object Types");
+			Assert.Equal(new[] { Path.Combine(folder, "Packages", "PAY.Package.sql"), Path.Combine(folder, "Packages", "PAY.PackageBody.sql"), Path.Combine(types, "ADDRESS.ObjectType.sql"), Path.Combine(types, "ADDRESS.TypeBody.sql") },
+				wizard.Project.Configurations.ActiveConfiguration.BuildOrder.Items.Select(f => f.Path));
+			Assert.DoesNotContain(wizard.ListedNodes, n => n.Object is DbObjectCollection && ((DbObjectCollection)n.Object).ItemType == "XmlSchema");
+			Assert.All(wizard.ListedNodes.Where(n => n.Object is DbObject), n => Assert.True(n.IsAlwaysLeaf));
+			Assert.Equal("HR", wizard.Project.Configurations.ActiveConfiguration.TargetDatabaseName);
+			Assert.Equal("Schema:", wizard.ImportPage.DatabaseDestinationControl.SchemaLabelText);
+		}
+
+		[Fact]
+		public void WizardImportingAnotherSchemaListsOnlyItsObjects()
+		{
+			ProjectWizard wizard = RunWizard(Connect(Script, "hr"), "SCOTT");
+			DbObject dept = (DbObject)wizard.ListedNodes.Single(n => n.Object is DbObject).Object;
+			Assert.Equal("SCOTT.DEPT", dept.Schema + "." + dept.Name);
+			Assert.Equal("SCOTT", wizard.Project.Configurations.ActiveConfiguration.TargetDatabaseName);
 		}
 	}
 }
