@@ -32,7 +32,43 @@ namespace Example
 
 			if (!File.Exists(args[0]))
 				RunWizard(wizard, connection, args[0], args.Length > 3 ? args[3].ToUpperInvariant() : "");
+			ProjectHierarchy project = (ProjectHierarchy)container.Resolve<IProject>(args[0], false);
+			Console.WriteLine("Opened " + project.GetType().Name + " " + project.ProjectPath);
+			OpenPropertyPages(project);
+			Configure(project);
 			return 0;
+		}
+
+		static void OpenPropertyPages(ProjectHierarchy project)
+		{
+			ProjectDocument document = new ProjectDocument(project);
+			project.OnDocumentLoad(document);
+			foreach (ProjectBuildPropertyPage page in document.Pages)
+			{
+				Console.WriteLine("Property page " + page.Name + " (" + page.Text + "):");
+				foreach (Control control in page.Controls)
+					Console.WriteLine("  " + control.Name + (control.Enabled ? " enabled" : " disabled"));
+			}
+		}
+
+		static void Configure(ProjectHierarchy project)
+		{
+			ProjectConfiguration active = project.Configurations.ActiveConfiguration;
+			ProjectConfiguration copy = project.Configurations.AddConfiguration("Release", active);
+			foreach (ProjectConfiguration configuration in new[] { active, copy })
+			{
+				PrintConfiguration(configuration);
+				Console.WriteLine("  server version number " + configuration.ServerVersionNumber);
+			}
+			Console.WriteLine("Server information of the copy is a clone: " + (copy.ServerInformation != active.ServerInformation));
+			foreach (ProjectUpdateOperation operation in Enum.GetValues(typeof(ProjectUpdateOperation)))
+			{
+				bool synchronous = false;
+				Console.WriteLine(operation + (active.SupportsOperation(operation, ref synchronous) ? " supported" : " not supported"));
+			}
+			ProjectUpdateResult result = active.Build(ProjectUpdateSettings.ExecuteInParallel | ProjectUpdateSettings.OutputMessages | ProjectUpdateSettings.PrintStatementsOnDeploy);
+			Console.WriteLine("Build " + (result.Succeeded ? "succeeded" : "failed") + " with settings: " + (result.Settings == 0 ? "none" : result.Settings.ToString()));
+			Console.WriteLine(result.Output);
 		}
 
 		static void RunWizard(ProjectWizard wizard, DataConnection connection, string projectFile, string importSchema)

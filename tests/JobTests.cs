@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Devart.DbForge;
 using Devart.DbForge.DbObjects;
 using Devart.DbForge.Oracle;
@@ -81,6 +82,45 @@ namespace Tests
 			DbObject dept = (DbObject)wizard.ListedNodes.Single(n => n.Object is DbObject).Object;
 			Assert.Equal("SCOTT.DEPT", dept.Schema + "." + dept.Name);
 			Assert.Equal("SCOTT", wizard.Project.Configurations.ActiveConfiguration.TargetDatabaseName);
+		}
+	
+		static ProjectHierarchy OpenProject(string targetSchema, params string[] scripts)
+		{
+			string folder = NewFolder();
+			for (int i = 0; i < scripts.Length; i++)
+				File.WriteAllText(Path.Combine(folder, i + ".sql"), scripts[i]);
+			string path = Path.Combine(folder, "p.orap");
+			File.WriteAllLines(path, new[] { OracleServer.Version, targetSchema }.Concat(scripts.Select((s, i) => i + ".sql")));
+			return (ProjectHierarchy)container.Resolve<IProject>(path, false);
+		}
+
+		[Fact]
+		public void OpenedProjectHasItsBuildPageConfigurationsAndBuild()
+		{
+			ProjectHierarchy project = OpenProject("HR", "CREATE TABLE t (id NUMBER);");
+			ProjectDocument document = new ProjectDocument(project);
+			project.OnDocumentLoad(document);
+			Assert.All(document.Pages.Single().Controls.Cast<Control>(), c => Assert.False(c.Enabled));
+
+			ProjectConfiguration active = project.Configurations.ActiveConfiguration;
+			ProjectConfiguration copy = project.Configurations.AddConfiguration("Release", active);
+			Assert.NotSame(active.ServerInformation, copy.ServerInformation);
+			Assert.Equal(1903, copy.ServerVersionNumber);
+			bool synchronous = false;
+			Assert.False(active.SupportsOperation(ProjectUpdateOperation.Clean, ref synchronous));
+			Assert.True(active.SupportsOperation(ProjectUpdateOperation.Build, ref synchronous));
+
+			ProjectUpdateResult result = active.Build(ProjectUpdateSettings.ExecuteInParallel | ProjectUpdateSettings.OutputMessages | ProjectUpdateSettings.PrintStatementsOnDeploy);
+			Assert.Equal(0, (int)result.Settings);
+			string header = "-- Stand-in IDE shell, Version " + typeof(ProductInfo).Assembly.GetName().Version + "\n-- Support: support@localhost\n-- Built: ";
+			Assert.StartsWith(header, result.Output);
+			Assert.EndsWith("\n-- Server version: " + OracleServer.Version + "\nCREATE TABLE t (id NUMBER);" + Environment.NewLine, result.Output);
+		}
+
+		[Fact]
+		public void BuildAllowsAnEmptyTargetSchema()
+		{
+			Assert.True(OpenProject("").Configurations.ActiveConfiguration.Build(0).Succeeded);
 		}
 	}
 }
