@@ -36,6 +36,11 @@ namespace Example
 			Console.WriteLine("Opened " + project.GetType().Name + " " + project.ProjectPath);
 			OpenPropertyPages(project);
 			Configure(project);
+			PrintMenu(project);
+			project.Connection = connection;
+			PrintMenu(project);
+			Compile(project, "CompileObject");
+			Compile(project, "CompileObjectDebug");
 			return 0;
 		}
 
@@ -84,6 +89,25 @@ namespace Example
 			foreach (ProjectFile file in wizard.Project.Configurations.ActiveConfiguration.BuildOrder.Items)
 				Console.WriteLine("  " + file.Path);
 			PrintConfiguration(wizard.Project.Configurations.ActiveConfiguration);
+		}
+
+		static void PrintMenu(ProjectHierarchy project)
+		{
+			Console.WriteLine("Project node menu" + (project.Connection == null ? " without a connection:" : ":"));
+			foreach (Command command in ((PopupService)ServiceManager.CommandBars).GetMenu(project.ProjectNode))
+				Console.WriteLine("  " + command.Name + (command.Visible ? " visible" : " hidden") + (command.Enabled ? ", enabled" : ", disabled"));
+		}
+
+		/// <summary>
+		/// Invokes the command and waits until the menu no longer offers Cancel Compile.
+		/// </summary>
+		static void Compile(ProjectHierarchy project, string command)
+		{
+			PopupService popup = (PopupService)ServiceManager.CommandBars;
+			Console.WriteLine("Invoking " + command);
+			popup.Invoke(project.ProjectNode, command);
+			while (popup.GetMenu(project.ProjectNode).Any(c => c.Name == "ProjectCancelCompile" && c.Visible))
+				Thread.Sleep(10);
 		}
 
 		static void PrintConfiguration(ProjectConfiguration configuration)

@@ -167,7 +167,6 @@ namespace Devart.DbForge.Data
 	public class SqlStatement : ISqlStatement
 	{
 		public int Offset { get; set; }
-		public string Text { get; set; }
 	}
 
 	/// <summary>
@@ -212,7 +211,8 @@ namespace Devart.DbForge.Data
 			{
 				if (cancelled)
 					break;
-				currentStatement = new SqlStatement { Offset = statement.Index, Text = statement.Value };
+				currentStatement = new SqlStatement { Offset = statement.Index };
+				ShellLog.Write("SQL> " + statement.Value);
 				Match compile = Regex.Match(statement.Value, @"^ALTER\s.*?(\S+)\s+COMPILE\b", RegexOptions.IgnoreCase);
 				string[] name = compile.Groups[1].Value.ToUpperInvariant().Split('.');
 				string schema = name.Length > 1 ? name[0] : connection.Database;

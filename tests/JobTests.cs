@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Devart.DbForge;
 using Devart.DbForge.DbObjects;
@@ -121,6 +123,89 @@ namespace Tests
 		public void BuildAllowsAnEmptyTargetSchema()
 		{
 			Assert.True(OpenProject("").Configurations.ActiveConfiguration.Build(0).Succeeded);
+		}
+	
+		static readonly string[] CompileScripts = { "CREATE PACKAGE pay AS\n  PROCEDURE raise;\nEND;", "CREATE PACKAGE BODY pay AS\n  PROCEDURE raise IS BEGIN NULL; END;\nEND;",
+			"CREATE PROCEDURE fire IS BEGIN NULL; END;", "CREATE VIEW v AS SELECT 1 x FROM dual;", "CREATE TRIGGER trg BEFORE INSERT ON t BEGIN NULL; END;", "CREATE PROCEDURE ghost IS BEGIN NULL; END;" };
+
+		static PopupService Popup { get { return (PopupService)ServiceManager.CommandBars; } }
+
+		/// <summary>
+		/// The six scripts, a missing file and the third script again before the last; the server lacks the last.
+		/// </summary>
+		static ProjectHierarchy OpenCompileProject()
+		{
+			ProjectHierarchy project = OpenProject("HR", CompileScripts);
+			List<ProjectFile> buildOrder = project.Configurations.ActiveConfiguration.BuildOrder.Items;
+			buildOrder.Insert(5, new ProjectFile(buildOrder[2].Path + ".missing"));
+			buildOrder.Insert(6, buildOrder[2]);
+			project.Connection = Connect(string.Join("\n", CompileScripts.Take(5)), "hr");
+			return project;
+		}
+
+		static void WaitForCompile(ProjectHierarchy project)
+		{
+			Assert.True(SpinWait.SpinUntil(() => !((OracleProjectHierarchy)project).IsCompiling, 10000));
+		}
+
+		static IEnumerable<string> Compile(ProjectHierarchy project, string command)
+		{
+			ShellLog.Lines.Clear();
+			Assert.True(Popup.Invoke(project.ProjectNode, command));
+			WaitForCompile(project);
+			return ShellLog.Lines.ToList();
+		}
+
+		static IEnumerable<string> VisibleCommands(ProjectHierarchy project)
+		{
+			return Popup.GetMenu(project.ProjectNode).Where(c => c.Visible).Select(c => c.Name);
+		}
+
+		[Fact]
+		public void CompileAltersTheBuildOrdersObjectsAndListsTheOneTheServerLacks()
+		{
+			ProjectHierarchy project = OpenCompileProject();
+			string[] statements = { "PACKAGE HR.PAY COMPILE{0} SPECIFICATION", "PACKAGE HR.PAY COMPILE{0} BODY", "PROCEDURE HR.FIRE COMPILE{0}", "VIEW HR.V COMPILE{0}", "TRIGGER HR.TRG COMPILE{0}", "PROCEDURE HR.GHOST COMPILE{0}" };
+			IEnumerable<string> log = Compile(project, "CompileObject");
+			Assert.Equal(statements.Select(s => "SQL> ALTER " + string.Format(s, "")), log.Where(l => l.StartsWith("SQL> ")));
+			Error error = ServiceManager.ErrorList.Errors.Single(e => e.Provider == project);
+			Assert.Equal("ORA-04043: object HR.GHOST does not exist", error.Description);
+			Assert.Equal("HR.GHOST", error.Value.ToString());
+			Assert.Contains("Error List window activated", log);
+			Assert.DoesNotContain("Output window shown", log);
+			project.NavigateToError(error);
+			Assert.DoesNotContain(ShellLog.Lines, l => l.StartsWith("Navigated"));
+
+			log = Compile(project, "CompileObjectDebug");
+			Assert.Equal(statements.Where(s => !s.StartsWith("VIEW")).Select(s => "SQL> ALTER " + string.Format(s, " DEBUG")), log.Where(l => l.StartsWith("SQL> ")));
+			Assert.Single(ServiceManager.ErrorList.Errors, e => e.Provider == project);
+		}
+
+		[Fact]
+		public void MenuOffersCompileWithAConnectionAndCancelWhileCompiling()
+		{
+			ProjectHierarchy project = OpenCompileProject();
+			DataConnection connection = project.Connection;
+			project.Connection = null;
+			Assert.Empty(VisibleCommands(project));
+			project.Connection = connection;
+			Assert.Equal(new[] { "CompileObject", "CompileObjectDebug" }, VisibleCommands(project));
+			ProjectUpdateManager updates = (ProjectUpdateManager)ServiceManager.GetService(typeof(IProjectUpdateManager));
+			updates.IsBusy = true;
+			Assert.Empty(VisibleCommands(project));
+			updates.IsBusy = false;
+
+			ShellLog.Lines.Clear();
+			// The log's lock holds the compile before it runs a statement.
+			lock (ShellLog.Lines)
+			{
+				Assert.True(Popup.Invoke(project.ProjectNode, "CompileObject"));
+				Assert.Equal(new[] { "ProjectCancelCompile" }, VisibleCommands(project));
+				Assert.True(Popup.Invoke(project.ProjectNode, "ProjectCancelCompile"));
+			}
+			WaitForCompile(project);
+			Assert.InRange(ShellLog.Lines.Count(l => l.StartsWith("SQL> ")), 0, 1);
+			Assert.Contains("Output window shown", ShellLog.Lines);
 		}
 	}
 }
