@@ -28,6 +28,9 @@ namespace Example
 			new IocModuleRegistration().Register(container);
 			ProjectWizard wizard = (ProjectWizard)container.ResolveNamed<IWizard>("ProjectWizard");
 			Console.WriteLine("ProjectWizard: " + wizard.GetType().FullName);
+			Console.WriteLine("Options page help topic: " + wizard.OptionsPageHelpTopic);
+			if (ServiceManager.Shell.IdeType == IdeType.VS)
+				Console.WriteLine("Options page help id: " + wizard.OptionsPageHelpId);
 			DataConnection connection = new DataConnection(new OracleConnectionSupport(new OracleServer(args[1], args[2]), args[2]));
 
 			if (!File.Exists(args[0]))

@@ -168,6 +168,7 @@ namespace Devart.DbForge
 			// Web topics are registered whenever the type is first used, in any IDE, unlike the
 			// numeric table in Register.
 			AddWebKeywords();
+			Register();
 		}
 
 		/// <summary>

@@ -207,5 +207,25 @@ namespace Tests
 			Assert.InRange(ShellLog.Lines.Count(l => l.StartsWith("SQL> ")), 0, 1);
 			Assert.Contains("Output window shown", ShellLog.Lines);
 		}
+	
+		[Fact]
+		public void OptionsPageHelpHasItsWebTopicAndOnlyInsideVisualStudioItsId()
+		{
+			ProjectWizard wizard = (ProjectWizard)container.ResolveNamed<IWizard>("ProjectWizard");
+			Assert.Equal("Project_Options_New_Database_Project_Wizard", wizard.OptionsPageHelpTopic);
+			Assert.Null(wizard.OptionsPageHelpId);
+			// The keywords register once a process, so Visual Studio's shell gets a domain of its own.
+			AppDomain fresh = AppDomain.CreateDomain("VS", null, AppDomain.CurrentDomain.SetupInformation);
+			fresh.DoCallBack(ReadHelpIdInsideVisualStudio);
+			Assert.Equal(373, (int)fresh.GetData("id"));
+			AppDomain.Unload(fresh);
+		}
+
+		static void ReadHelpIdInsideVisualStudio()
+		{
+			ProjectWizard wizard = (ProjectWizard)container.ResolveNamed<IWizard>("ProjectWizard");
+			ServiceManager.Shell.IdeType = IdeType.VS;
+			AppDomain.CurrentDomain.SetData("id", wizard.OptionsPageHelpId);
+		}
 	}
 }
