@@ -62,7 +62,7 @@ namespace Tests
 			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".orap");
 			Assert.IsType<OracleProjectHierarchy>(container.Resolve<IProject>(path, true));
 		}
-	
+
 		[Fact]
 		public void WizardImportsTheOwnSchemaIntoTypeFolders()
 		{
@@ -74,6 +74,7 @@ namespace Tests
 			Assert.DoesNotContain(wizard.ListedNodes, n => n.Object is DbObjectCollection && ((DbObjectCollection)n.Object).ItemType == "XmlSchema");
 			Assert.All(wizard.ListedNodes.Where(n => n.Object is DbObject), n => Assert.True(n.IsAlwaysLeaf));
 			Assert.Equal("HR", wizard.Project.Configurations.ActiveConfiguration.TargetDatabaseName);
+			Assert.Equal(OracleServer.Version, wizard.Project.Configurations.ActiveConfiguration.ServerVersion);
 			Assert.Equal("Schema:", wizard.ImportPage.DatabaseDestinationControl.SchemaLabelText);
 		}
 
@@ -85,7 +86,7 @@ namespace Tests
 			Assert.Equal("SCOTT.DEPT", dept.Schema + "." + dept.Name);
 			Assert.Equal("SCOTT", wizard.Project.Configurations.ActiveConfiguration.TargetDatabaseName);
 		}
-	
+
 		static ProjectHierarchy OpenProject(string targetSchema, params string[] scripts)
 		{
 			string folder = NewFolder();
@@ -124,7 +125,7 @@ namespace Tests
 		{
 			Assert.True(OpenProject("").Configurations.ActiveConfiguration.Build(0).Succeeded);
 		}
-	
+
 		static readonly string[] CompileScripts = { "CREATE PACKAGE pay AS\n  PROCEDURE raise;\nEND;", "CREATE PACKAGE BODY pay AS\n  PROCEDURE raise IS BEGIN NULL; END;\nEND;",
 			"CREATE PROCEDURE fire IS BEGIN NULL; END;", "CREATE VIEW v AS SELECT 1 x FROM dual;", "CREATE TRIGGER trg BEFORE INSERT ON t BEGIN NULL; END;", "CREATE PROCEDURE ghost IS BEGIN NULL; END;" };
 
@@ -207,7 +208,7 @@ namespace Tests
 			Assert.InRange(ShellLog.Lines.Count(l => l.StartsWith("SQL> ")), 0, 1);
 			Assert.Contains("Output window shown", ShellLog.Lines);
 		}
-	
+
 		[Fact]
 		public void OptionsPageHelpHasItsWebTopicAndOnlyInsideVisualStudioItsId()
 		{

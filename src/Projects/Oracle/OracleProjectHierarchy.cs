@@ -182,8 +182,8 @@ namespace Devart.DbForge.Projects.Oracle {
 
     #region IErrorProvider
     public override IError AddError(ErrorCategory category, string description, string moniker, object value) {
-      // The offset must be a key stored by Compile, or the dictionary lookup throws. A compile error is
-      // reported against the declaration that its statement compiles.
+      // The offset must be a key stored by Compile, or the dictionary lookup throws.
+      // A compile error is reported against the declaration that its statement compiles.
       if (moniker == " ") {
         int statementOffset = ((ISqlStatement)((IPropertyProvider)compileExecutor).GetProperty("PropertyCurrentStatement")).Offset;
         IDeclaration statement = compileStatements[statementOffset];
