@@ -43,8 +43,9 @@ namespace Devart.DbForge.DbObjects
 			{
 				Match next = m.NextMatch();
 				string kind = string.Concat(Regex.Split(m.Groups[1].Value.ToUpperInvariant(), @"\s+").Where(w => w != "ON").Select(w => w[0] + w.Substring(1).ToLowerInvariant()));
+				string typeKind = m.Groups[4].Value.ToUpperInvariant();
 				if (kind == "Type")
-					kind = m.Groups[4].Value.ToUpperInvariant() == "TABLE" ? "TableType" : m.Groups[4].Value.ToUpperInvariant().StartsWith("VAR") ? "ArrayType" : "ObjectType";
+					kind = typeKind == "TABLE" ? "TableType" : typeKind.StartsWith("VAR") ? "ArrayType" : "ObjectType";
 				objects.Add(new DbObject
 				{
 					Kind = kind,
