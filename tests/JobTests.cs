@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Devart.DbForge;
 using Devart.DbForge.DbObjects;
+using Devart.DbForge.DeclarationRepository;
 using Devart.DbForge.Oracle;
 using Devart.DbForge.Projects;
 using Devart.DbForge.Projects.Oracle;
@@ -180,6 +182,28 @@ namespace Tests
 			log = Compile(project, "CompileObjectDebug");
 			Assert.Equal(statements.Where(s => !s.StartsWith("VIEW")).Select(s => "SQL> ALTER " + string.Format(s, " DEBUG")), log.Where(l => l.StartsWith("SQL> ")));
 			Assert.Single(ServiceManager.ErrorList.Errors, e => e.Provider == project);
+
+			// A repository with no result for the project's declarations leaves nothing to alter.
+			object repository = ServiceManager.GetService(typeof(IDeclarationRepository));
+			ServiceManager.AddService(typeof(IDeclarationRepository), new NoDeclarations());
+			try
+			{
+				log = Compile(project, "CompileObject");
+			}
+			finally
+			{
+				ServiceManager.AddService(typeof(IDeclarationRepository), repository);
+			}
+			Assert.DoesNotContain(log, l => l.StartsWith("SQL> "));
+			Assert.Contains("Output window shown", log);
+		}
+
+		class NoDeclarations : IDeclarationRepository
+		{
+			public Task<IList<IDeclaration>> GetDeclarations(GetAllDeclarationsStrategy strategy, IList<string> files)
+			{
+				return null;
+			}
 		}
 
 		[Fact]

@@ -70,7 +70,7 @@ namespace Devart.DbForge.Projects.Oracle {
       List<string> files = new List<string>();
       files.Add(base.ProjectPath);
       var result = ServiceManager.GetService<IDeclarationRepository>().GetDeclarations(new GetAllDeclarationsStrategy(null, DeclarationType.Database, null, true), files);
-      IList<IDeclaration> ds = result == null ? null : result.Result;
+      IList<IDeclaration> ds = (result == null ? null : result.Result) ?? new List<IDeclaration>();
       foreach (IDeclaration d in ds) {
         BitSet type = DeclarationType.Procedure | DeclarationType.Function | DeclarationType.Package | DeclarationType.PackageBody | DeclarationType.ObjectType | DeclarationType.ObjectTypeBody | DeclarationType.Trigger;
         // Views and materialized views are compiled only without debug. A debug compile covers
