@@ -42,7 +42,7 @@ namespace Devart.DbForge.Projects.Oracle
             // alongside the project's own commands.
             RegisterCommandInfo("ProjectCancelCompile", commandGroup, 190, CommandBarControlType.Button);
             RegisterCommandHandlers("ProjectCancelCompile", commandGroup,
-                new CommandHandler(CancelCompileDebug_Invoke), new CommandHandler(CancelCompile_Update));
+                new CommandHandler(CancelCompile_Invoke), new CommandHandler(CancelCompile_Update));
         }
 
         private void Compile_Update(ICommand command, ref CommandStatus status, object instance)
@@ -50,19 +50,19 @@ namespace Devart.DbForge.Projects.Oracle
             OracleProjectHierarchy projectHierarchy = null;
             ProjectNode node = instance as ProjectNode;
             if (node != null)
-                projectHierarchy = ((ProjectFolder)node).Project as OracleProjectHierarchy;
+                projectHierarchy = node.Project as OracleProjectHierarchy;
 
             // Compiling requires a connection, no compile already running, and at least one object
             // in the active configuration's build order.
-            bool flag = projectHierarchy != null && projectHierarchy.Connection != null &&
+            bool canCompile = projectHierarchy != null && projectHierarchy.Connection != null &&
                 !projectHierarchy.IsCompiling && projectHierarchy.Configurations.ActiveConfiguration.BuildOrder.Count > 0;
             // A busy project update or a running debug session also blocks compiling; the debugger
             // service is checked only if already loaded, so this check never loads it.
-            if (flag)
-                flag = !((IProjectUpdateManager)ServiceManager.GetService(typeof(IProjectUpdateManager))).IsBusy &&
+            if (canCompile)
+                canCompile = !((IProjectUpdateManager)ServiceManager.GetService(typeof(IProjectUpdateManager))).IsBusy &&
                     (!ServiceManager.IsServiceLoaded(typeof(IDebuggerService)) || !ServiceManager.Debugger.IsDebugging());
 
-            command.Enabled = flag;
+            command.Enabled = canCompile;
             // Disabled compile commands are hidden, not greyed out.
             command.Visible = command.Enabled;
         }
@@ -71,13 +71,13 @@ namespace Devart.DbForge.Projects.Oracle
         {
             // No null check: this relies on Compile_Update having enabled the command only for a
             // node of an Oracle project.
-            OracleProjectHierarchy projectHierarchy = ((ProjectFolder)(instance as ProjectNode)).Project as OracleProjectHierarchy;
+            OracleProjectHierarchy projectHierarchy = (instance as ProjectNode).Project as OracleProjectHierarchy;
             projectHierarchy.Compile(false);
         }
 
         private void CompileDebug_Invoke(ICommand command, ref CommandStatus status, object instance)
         {
-            OracleProjectHierarchy projectHierarchy = ((ProjectFolder)(instance as ProjectNode)).Project as OracleProjectHierarchy;
+            OracleProjectHierarchy projectHierarchy = (instance as ProjectNode).Project as OracleProjectHierarchy;
             projectHierarchy.Compile(true);
         }
 
@@ -86,15 +86,15 @@ namespace Devart.DbForge.Projects.Oracle
             OracleProjectHierarchy projectHierarchy = null;
             ProjectNode node = instance as ProjectNode;
             if (node != null)
-                projectHierarchy = ((ProjectFolder)node).Project as OracleProjectHierarchy;
+                projectHierarchy = node.Project as OracleProjectHierarchy;
             // Cancel is offered only while a compile is in progress, the reverse of the compile
             // commands.
             command.Visible = command.Enabled = projectHierarchy != null && projectHierarchy.IsCompiling;
         }
 
-        private static void CancelCompileDebug_Invoke(ICommand command, ref CommandStatus status, object instance)
+        private static void CancelCompile_Invoke(ICommand command, ref CommandStatus status, object instance)
         {
-            OracleProjectHierarchy projectHierarchy = ((ProjectFolder)(instance as ProjectNode)).Project as OracleProjectHierarchy;
+            OracleProjectHierarchy projectHierarchy = (instance as ProjectNode).Project as OracleProjectHierarchy;
             projectHierarchy.CancelCompile();
         }
 
