@@ -15,11 +15,9 @@ namespace Devart.DbForge.Projects.Oracle {
     /// its project node types.
     /// </summary>
     static OracleProjectHierarchy() {
-      Type t = typeof(OracleProjectHierarchy);
-      ((Devart.Shell.IPopupService)ServiceManager.CommandBars).RegisterPopupProvider(t, new Devart.DbForge.Projects.ProjectHierarchyPopupProvider());
+      ((Devart.Shell.IPopupService)ServiceManager.CommandBars).RegisterPopupProvider(typeof(OracleProjectHierarchy), new Devart.DbForge.Projects.ProjectHierarchyPopupProvider());
 
-      t = typeof(OracleProjectNode);
-      ((Devart.Shell.IPopupService)ServiceManager.CommandBars).RegisterPopupProvider(t, new OracleProjectNodePopupProvider() { CommandGroup = "Database" });
+      ((Devart.Shell.IPopupService)ServiceManager.CommandBars).RegisterPopupProvider(typeof(OracleProjectNode), new OracleProjectNodePopupProvider() { CommandGroup = "Database" });
     }
 
     public OracleProjectHierarchy(Devart.Shell.IIocContainer container, string projectPath, bool isNew) : base(container, projectPath, isNew) { }
@@ -70,15 +68,15 @@ namespace Devart.DbForge.Projects.Oracle {
       List<string> files = new List<string>();
       files.Add(base.ProjectPath);
       var result = ServiceManager.GetService<IDeclarationRepository>().GetDeclarations(new GetAllDeclarationsStrategy(null, DeclarationType.Database, null, true), files);
-      IList<IDeclaration> ds = (result == null ? null : result.Result) ?? new List<IDeclaration>();
-      foreach (IDeclaration d in ds) {
+      IList<IDeclaration> databases = (result == null ? null : result.Result) ?? new List<IDeclaration>();
+      foreach (IDeclaration database in databases) {
         BitSet type = DeclarationType.Procedure | DeclarationType.Function | DeclarationType.Package | DeclarationType.PackageBody | DeclarationType.ObjectType | DeclarationType.ObjectTypeBody | DeclarationType.Trigger;
         // Views and materialized views are compiled only without debug. A debug compile covers
         // code objects alone.
         if (!debug)
           type |= DeclarationType.MaterializedView | DeclarationType.View;
 
-        result = ServiceManager.GetService<IDeclarationRepository>().GetDeclarations(new GetAllDeclarationsStrategy(d.Name, type, null, false), files);
+        result = ServiceManager.GetService<IDeclarationRepository>().GetDeclarations(new GetAllDeclarationsStrategy(database.Name, type, null, false), files);
         IList<IDeclaration> attachments = result == null ? null : result.Result;
         if (attachments == null)
           continue;
@@ -186,8 +184,7 @@ namespace Devart.DbForge.Projects.Oracle {
       // A compile error is reported against the declaration that its statement compiles.
       if (moniker == " ") {
         int statementOffset = ((ISqlStatement)((IPropertyProvider)compileExecutor).GetProperty("PropertyCurrentStatement")).Offset;
-        IDeclaration statement = compileStatements[statementOffset];
-        value = statement;
+        value = compileStatements[statementOffset];
       }
       return base.AddError(category, description, moniker, value);
     }
