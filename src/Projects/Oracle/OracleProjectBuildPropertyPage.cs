@@ -16,8 +16,8 @@ namespace Devart.DbForge.Projects.Oracle
 			// disabled; they are not re-enabled here when the parser is supported.
 			if (!base.Configuration.IsParserSupported)
 			{
-				((System.Windows.Forms.Control)lbErrors).Enabled = false;
-				((System.Windows.Forms.Control)chkIgnoreErrors).Enabled = false;
+				lbErrors.Enabled = false;
+				chkIgnoreErrors.Enabled = false;
 			}
 		}
 	}
