@@ -3,7 +3,7 @@ using Devart.DbForge.Oracle;
 
 namespace Devart.DbForge.Projects.Oracle
 {
-	#region class Node
+	#region class OracleProjectNode
 
 	/// <summary>
 	/// Project tree node for Oracle projects; adds nothing beyond the base node.
